@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Xml;
 using System.IO;
+using LabUtility = MarkProess.Global;
 
 namespace LabStocks
 {

@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Builds and starts DeskMonix under Mono on the display in DISPLAY (default :5, started with Xvfb
+# when nothing answers there). Its option file motcfg.ini lies beside DeskMonix.exe.
+set -euo pipefail
+cd "$(dirname "$0")"
+export DISPLAY="${DISPLAY:-:5}" MONO_IOMAP=all
+if ! xdpyinfo >/dev/null 2>&1 && ! [ -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
+  Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
+  sleep 1
+fi
+[ -f 001_DeskMonix/bin/Debug/net48/DeskMonix.exe ] || dotnet build 001_DeskMonix/DeskMonix.csproj -nologo -v q
+cd 001_DeskMonix/bin/Debug/net48
+exec mono DeskMonix.exe "$@"
