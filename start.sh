@@ -4,6 +4,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 export DISPLAY="${DISPLAY:-:5}" MONO_IOMAP=all
+# Stand-ins for programs that Mono starts by name (stubs/bin) come first on PATH.
+export PATH="$PWD/stubs/bin:$PATH"
 if ! xdpyinfo >/dev/null 2>&1 && ! [ -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
   sleep 1
