@@ -9,6 +9,11 @@ export PATH="$PWD/stubs/bin:$PATH"
 if ! xdpyinfo >/dev/null 2>&1 && ! [ -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
   sleep 1
+  # A system tray at the top left holds the tray icon and its menu (Debian package trayer).
+  if command -v trayer >/dev/null; then
+    trayer --edge top --align left --widthtype pixel --width 100 --height 28 --transparent false >/dev/null 2>&1 &
+    sleep 1
+  fi
 fi
 [ -f 001_DeskMonix/bin/Debug/net48/DeskMonix.exe ] || dotnet build 001_DeskMonix/DeskMonix.csproj -nologo -v q
 cd 001_DeskMonix/bin/Debug/net48

@@ -967,7 +967,9 @@ namespace DeskMonix
             m_ListerReceive.Join();
             m_ListerTCPMessage.Join();
             m_socket.Close();
-            
+            // Mono's NotifyIcon does not join the components container, so the form's Dispose
+            // would leave the tray icon to a finalizer that blocks the process at exit.
+            notifyIcon1.Dispose();
             Dispose();
             Close();
            
