@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 export DISPLAY="${DISPLAY:-:5}" MONO_IOMAP=all
 # Stand-ins for programs that Mono starts by name (stubs/bin) come first on PATH.
 export PATH="$PWD/stubs/bin:$PATH"
-if ! xdpyinfo >/dev/null 2>&1 && ! [ -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
+if ! timeout 3 xdpyinfo >/dev/null 2>&1; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
   sleep 1
   # A system tray at the top left holds the tray icon and its menu (Debian package trayer).
