@@ -48,9 +48,9 @@ namespace LabStocks
         public void Rearrange()
         {
             int nCounter = 0;
-            // Integer division. With 10 slots and 3 rows, nCols is 3, so this grid places only 9
-            // slots.
-            int nCols = m_nSlotCount / m_nRows;
+            // Rounded up so every slot gets a place: 10 slots in 3 rows give 4 columns, and the
+            // last row holds 2. Fewer slots than rows keep nCols at 0.
+            int nCols = m_nSlotCount < m_nRows ? 0 : (m_nSlotCount + m_nRows - 1) / m_nRows;
             if (nCols > 0)
             {
                 for (int y = 0; y < m_nRows; y++)

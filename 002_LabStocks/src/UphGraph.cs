@@ -38,6 +38,7 @@ namespace LabStocks
 
         public UphGraph()
         {
+            InitializeComponent();
             InitializeComponents();
             InitializeTimer();
             UpdateChart();
@@ -181,10 +182,9 @@ namespace LabStocks
 
                     // 数组整体前移
                     Array.Copy(m_arrData, 1, m_arrData, 0, m_arrData.Length - 1);
-                    // The last slot gets the raw piece count rather than a rate, and it is
-                    // overwritten by the next sample because m_nCurSeconds stays at the last
-                    // index.
-                    m_arrData[m_arrData.Length - 1] = (int)m_nAccumPieces;
+                    // The last slot repeats the newest rate until the next sample overwrites it,
+                    // because m_nCurSeconds stays at the last index.
+                    m_arrData[m_arrData.Length - 1] = (int)nPiecesPerHour;
                     m_nCurSeconds = m_arrData.Length - 1;
                 }
 

@@ -353,7 +353,7 @@ namespace MarkProess
             }
             else
             {
-                strText = strChinese;
+                strText = strEnglish;
             }
 
             if (type == MSS_ERROR)

@@ -1,0 +1,98 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using LabStocks;
+using MarkProess;
+using Syvelia.Utility;
+using Xunit;
+
+namespace DeskMonix.Tests
+{
+    public class GlobalTests
+    {
+        [Fact]
+        public void ModbusAndStateLabels()
+        {
+            Assert.Equal("Read Holding Registers", Global.GetModbusCommandText(3));
+            Assert.Null(Global.GetModbusCommandText(7));
+            Assert.True(Global.IsWriteCommand(15));
+            Assert.False(Global.IsWriteCommand(4));
+            Assert.False(Global.IsWriteCommand(99));
+            Assert.Equal(1, Global.InputInitState(Global.OutInitState(1)));
+            Assert.Equal(0, Global.InputInitState("?"));
+            Assert.Equal("", Global.OutInitState(2));
+            Assert.Equal(3, Global.InputTriggerType(Global.OutTriggerType(3)));
+            Assert.Equal("", Global.OutTriggerType(Global.InputTriggerType("?")));
+        }
+
+        [Fact]
+        public void ImportDataGridFromFileFillsCellsByColumnName()
+        {
+            FileXml file = new FileXml();
+            file.Create(null, "", "Row", 2, 2, out string error);
+            file.SetColumnName(1, "Speed");
+            file.Reorganize();
+            file.SetFieldText(1, "Speed", "30");
+            DataGridView grid = new DataGridView();
+            grid.Columns.Add("Speed", "Speed");
+            grid.Columns.Add("name0", "name0");
+            grid.Rows.Add("old", "old");
+            Global.ImportDataGridFromFile(file, 0, grid);
+            Assert.Equal(2, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+            Assert.Equal("30", grid.Rows[1].Cells[0].Value);
+            Assert.Equal("", grid.Rows[1].Cells[1].Value);
+        }
+
+        [Fact]
+        public void LocalizedMessageBoxShowsEnglishOutsideChinese()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+            string shown = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                // Mono's message box keeps its text in a field and draws it itself.
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault();
+                shown = box == null ? null : TestSupport.Field<string>(box, "msgbox_text");
+                box?.Close();
+            };
+            timer.Start();
+            try
+            {
+                Global.ShowLocalizedMessageBox(Global.MSS_WARNING, "中文", "English");
+            }
+            finally
+            {
+                timer.Dispose();
+                Thread.CurrentThread.CurrentUICulture = culture;
+            }
+            Assert.Equal("English", shown);
+        }
+
+        [Fact]
+        public void WebComIsRefusedByTheStandIn()
+        {
+            WebCom web = new WebCom();
+            Assert.Null(web.GetLastError());
+            Assert.False(web.LoginAdcomCloud("user", "pw"));
+            Assert.Contains("登录", web.GetLastError());
+            int main = 1, sub = 2, mini = 3;
+            Assert.False(web.GetLatestVersion(1, "code", ref main, ref sub, ref mini));
+            web.Destroy();
+            Assert.False(web.LoginAdcomCloud("user", "pw"));
+            Assert.Null(web.GetLastError());
+        }
+
+        [Fact]
+        public void AutoCloseMessageBoxReturnsNoneAfterItsCountdown()
+        {
+            DateTime start = DateTime.Now;
+            Assert.Equal(DialogResult.None, AutoCloseMessageBox.Show("text", "caption", 1));
+            Assert.InRange((DateTime.Now - start).TotalSeconds, 0.9, 5);
+        }
+    }
+}
