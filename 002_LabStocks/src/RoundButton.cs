@@ -80,6 +80,8 @@ namespace LabStocks
             path.AddArc(width - radius, 0, radius, radius, 270, 90);     // 右上角的弧   
             path.AddArc(width - radius, height - radius, radius, radius, 0, 90);  // 右下角的弧  
             path.AddArc(0, height - radius, radius, radius, 90, 90);     // 左下角的弧   
+            // Closed explicitly: libgdiplus (Mono) clips to nothing with a region from an open path.
+            path.CloseFigure();
             // The region is rebuilt on every paint from the current size, so a resize reshapes the
             // click and draw area on the next repaint.
             this.Region = new Region(path);
