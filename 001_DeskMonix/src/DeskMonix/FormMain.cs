@@ -335,19 +335,9 @@ namespace DeskMonix
                 // 获取用户选择的路径
                 m_strSaveVideoPath = folderBrowserDialog1.SelectedPath;
 
+                // The path is set before m_bSelect, so a receive that sees true reads this folder.
+                m_socket.m_path = folderBrowserDialog1.SelectedPath;
                 m_socket.m_bSelect = true;
-                // 启动新线程处理文件操作，避免阻塞UI线程
-                Task.Run(() =>
-                {
-                    try
-                    {
-                        m_socket.m_path = folderBrowserDialog1.SelectedPath;
-                    }
-                    catch (Exception ex)
-                    {
-                        MessageBox.Show("发生错误: " + ex.Message);
-                    }
-                });
             }
             else
             {
