@@ -1420,7 +1420,7 @@ namespace DeskMonix
         private void lvwUser_DragEnter(object sender, DragEventArgs e)
         {
             // 启动新线程处理文件操作，避免阻塞UI线程
-            var result = e.Data.GetData(typeof(string[]));
+            var result = e.Data.GetData(DataFormats.FileDrop);
             // Runs Send on a worker; Send reaches lvwUser through Invoke and waits there for the
             // selection and the prompts.
             Task.Run(() =>

@@ -168,10 +168,12 @@ namespace DeskMonix
             if (received < length)
             {
                 SetState(index, SENDERR, $"接收 {strName} 的文件 {fileName} 失败");
+                WriteLog($"接收 {strName} 的文件 {fileName} 失败: 只收到 {received}/{length} 字节");
                 return;
             }
             writer.Write((byte)1);
-            SetState(index, SENDSUCCESS, $"已接收 {strName} 的文件 {fileName}, 保存在 {strPath}");
+            SetState(index, SENDSUCCESS, $"已接收 {strName} 的文件 {fileName}");
+            WriteLog($"已接收 {strName} 的文件 {fileName}, 保存在 {strPath}");
         }
 
         /// <summary>
