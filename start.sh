@@ -11,5 +11,9 @@ if ! xdpyinfo >/dev/null 2>&1 && ! [ -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
   sleep 1
 fi
 [ -f 001_DeskMonix/bin/Debug/net48/DeskMonix.exe ] || dotnet build 001_DeskMonix/DeskMonix.csproj -nologo -v q
+# The stand-in of the AI service and the bug report address (motcfg.ini SERVICE), while DeskMonix runs.
+python3 stubs/service/service.py &
+SERVICE=$!
+trap 'kill $SERVICE 2>/dev/null || true' EXIT
 cd 001_DeskMonix/bin/Debug/net48
-exec mono DeskMonix.exe "$@"
+mono DeskMonix.exe "$@"

@@ -48,7 +48,7 @@ namespace DeskMonix
         private dynamic m_dRecorder;
         public int m_nRecordPeriod = 7;// 录制时间7分钟
         int m_nAdCounter = 0;
-        int m_nAdIndex = 0;
+        int m_nAdIndex = 1;// 1: the designer's text and m_strAdUrl (青桐工作室) show first
         // Define the desired duration limit in minutes
         public const int MAX_VIDEO_DURATION = 40;
         private const int MAX_RECORD_PERDIOD = 2400;
