@@ -626,15 +626,19 @@ namespace DeskMonix
 
         /// <summary>
         /// On the UI thread Invoke runs the delegate directly; from a worker it waits for the UI
-        /// thread. Either way the checks below see the current selection. The strAddress and name
-        /// arguments are replaced by the first selected row's Tag and first column.
+        /// thread. Either way the checks below see the current selection. Empty strAddress and name
+        /// arguments are replaced by the first selected row's Tag and first column; a peer's
+        /// request gives them, and the file goes to that peer alone.
         /// </summary>
         public void Send(bool b, string strAddress = "", string name = "")
         {
             bool bRun = false;
+            bool bRequest = !string.IsNullOrEmpty(strAddress);
             lvwUser.Invoke((MethodInvoker)(() =>
             {
-                if (lvwUser.SelectedItems.Count == 0)
+                if (bRequest)
+                    bRun = true;
+                else if (lvwUser.SelectedItems.Count == 0)
                 {
                     MessageBox.Show("请选择想发送的成员");
                 }
@@ -653,7 +657,7 @@ namespace DeskMonix
             string strMsg = "";
             lvwUser.Invoke((MethodInvoker)(() =>
             {
-                if (lvwUser.SelectedItems.Count > 1)
+                if (lvwUser.SelectedItems.Count > 1 && !bRequest)
                 {
                     strMsg = $"是否发送文件给选中的 {lvwUser.SelectedItems.Count} 位成员？";
                 }
@@ -677,7 +681,7 @@ namespace DeskMonix
                     m_strSaveFilePath = selectedFile;
 
                     // 如果只选中了一个，直接发送
-                    if (lvwUser.SelectedItems.Count <= 1)
+                    if (lvwUser.SelectedItems.Count <= 1 || bRequest)
                     {
 
                         Task.Run(() =>
