@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -8,6 +9,20 @@ namespace DeskMonix.Tests
 {
     public class MessageTests
     {
+        // An empty connection, which the listener drops, tells when it listens.
+        private static bool Listening()
+        {
+            try
+            {
+                new TcpClient("127.0.0.1", SocketServer.MESSAGE_PORT).Close();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
         [Fact]
         public void MessageToOwnListenerIsKeptAndRaisesTheEvent()
         {
@@ -18,7 +33,7 @@ namespace DeskMonix.Tests
             listener.Start();
             try
             {
-                Thread.Sleep(200);
+                Assert.True(TestSupport.WaitFor(Listening));
                 server.SendTcpMessage("127.0.0.1", "你好\n第二行", true);
                 Assert.True(TestSupport.WaitFor(() => raised != null));
                 Assert.Equal("Tester", raised.Name);
@@ -46,7 +61,7 @@ namespace DeskMonix.Tests
             FormQuickMessage form = new FormQuickMessage { m_socket = server };
             try
             {
-                Thread.Sleep(200);
+                Assert.True(TestSupport.WaitFor(Listening));
                 form.Show();
                 form.SetTargetUsers(new List<User> { new User { Name = "A", Ip = "127.0.0.1" }, new User { Name = "B", Ip = "127.0.0.3" } });
                 Button send = TestSupport.Field<Button>(form, "btnSend");
