@@ -7,7 +7,7 @@ export DISPLAY="${DISPLAY:-:5}" MONO_IOMAP=all
 # Stand-ins for programs that Mono starts by name (stubs/bin) come first on PATH.
 export PATH="$PWD/stubs/bin:$PATH"
 if ! timeout 3 xdpyinfo >/dev/null 2>&1; then
-  Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
+  Xvfb "$DISPLAY" -screen 0 1280x800x24 -noreset >/dev/null 2>&1 &
   sleep 1
   # A system tray at the top left holds the tray icon and its menu (Debian package trayer).
   if command -v trayer >/dev/null; then
