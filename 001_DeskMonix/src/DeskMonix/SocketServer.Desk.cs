@@ -18,8 +18,8 @@ namespace DeskMonix
     /// </summary>
     public partial class SocketServer
     {
-        public const int DESK_BROADCAST_PORT = 9060;
-        public const int DESK_PORT = 9061;
+        public const int DESK_BROADCAST_PORT = 9051;
+        public const int DESK_PORT = 9065;
         // Pause between two frames sent to a viewer, in milliseconds.
         private const int DESK_FRAME_INTERVAL = 200;
 
