@@ -69,9 +69,7 @@ namespace DeskMonix
         /// </summary>
         public void StartDesk()
         {
-            TcpListener listener = new TcpListener(IPAddress.Any, DESK_PORT);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            listener.Start();
+            TcpListener listener = OpenTcpListener(DESK_PORT);
             lock (m_lstDeskViewer)
                 m_deskListener = listener;
             if (!AddListener(CloseDesk))

@@ -64,11 +64,10 @@ namespace DeskMonix
         /// </summary>
         public void ReviceTcpMessage()
         {
-            TcpListener listener = new TcpListener(IPAddress.Any, MESSAGE_PORT);
+            TcpListener listener;
             try
             {
-                listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-                listener.Start();
+                listener = OpenTcpListener(MESSAGE_PORT);
             }
             catch (SocketException ex)
             {

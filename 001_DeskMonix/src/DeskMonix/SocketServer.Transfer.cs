@@ -93,14 +93,6 @@ namespace DeskMonix
             }
         }
 
-        private TcpListener OpenTcpListener(int port)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Any, port);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            listener.Start();
-            return listener;
-        }
-
         /// <summary>
         /// Takes incoming files one at a time: the user picks a folder (ServerdSelectPathEvent)
         /// or refuses.
