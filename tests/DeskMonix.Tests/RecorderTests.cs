@@ -58,5 +58,39 @@ namespace DeskMonix.Tests
             Assert.Equal(frames, chunks);
             Assert.Equal(moviEnd + 8 + frames * 16, file.Length);
         }
+        [Fact]
+        public void StartRecordsUntilThePeriodRunsOut()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "deskmonix-recordings");
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
+            TestSupport.WriteOption("[NETWORK]\nbroadcast=127.255.255.255\naddress=127.0.0.1\n[RECORD]\nlocation=" + folder + "\nduration=1\n");
+            FormMain form = new FormMain();
+            try
+            {
+                form.Show();
+                ListView log = TestSupport.Field<ListView>(form, "lvwMeg");
+                ToolStripMenuItem trayItem = TestSupport.Field<ToolStripMenuItem>(form, "StartToolStripMenuItem");
+                Func<string> recordRow = () => log.Items.Cast<ListViewItem>().Single(i => (string)i.Tag == "Record0").Text;
+                form.Start();
+                Assert.False(form.Visible);
+                Assert.Equal("停止录制", trayItem.Text);
+                Assert.EndsWith("录制中", recordRow());
+                // The period runs out on a timer tick while the window is hidden.
+                form.m_nRecordPeriod = 0;
+                Assert.True(TestSupport.WaitFor(() => !form.m_bRecordStarted));
+                Assert.Equal("录制桌面", trayItem.Text);
+                Assert.EndsWith(" => 录制完成, 文件保存在" + folder, recordRow());
+                byte[] file = File.ReadAllBytes(Directory.GetFiles(folder, "*.avi").Single());
+                Assert.Equal("MJPG", Tag(file, 112));
+            }
+            finally
+            {
+                FormMain.m_socket.StopListener();
+                FormMain.m_socket.Close();
+                form.Dispose();
+            }
+        }
     }
 }

@@ -1180,7 +1180,7 @@ namespace DeskMonix
                 TimeSpan elapsedTime = DateTime.Now - m_startTime;
                 if (elapsedTime.TotalMinutes >= m_nRecordPeriod)
                 {
-                    btnStop.PerformClick();
+                    Stop();
                 }
             }
             // 150 ticks of 200 ms make 30 s, so the link text and its target alternate every 30 s.
