@@ -32,17 +32,8 @@ namespace DeskMonix
         /// </summary>
         public void ListenBroadcastsDesk()
         {
-            UdpClient listener;
-            try
-            {
-                listener = OpenUdpListener(DESK_BROADCAST_PORT);
-            }
-            catch (SocketException ex)
-            {
-                WriteLog("屏幕共享监听失败: " + ex.Message);
-                return;
-            }
-            if (!AddListener(listener.Close))
+            UdpClient listener = OpenListener(() => OpenUdpListener(DESK_BROADCAST_PORT), l => l.Close, "屏幕共享");
+            if (listener == null)
                 return;
             IPEndPoint remote = new IPEndPoint(IPAddress.Any, 0);
             while (!m_bStopped)

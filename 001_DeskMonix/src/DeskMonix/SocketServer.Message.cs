@@ -64,17 +64,8 @@ namespace DeskMonix
         /// </summary>
         public void ReviceTcpMessage()
         {
-            TcpListener listener;
-            try
-            {
-                listener = OpenTcpListener(MESSAGE_PORT);
-            }
-            catch (SocketException ex)
-            {
-                WriteLog("消息监听失败: " + ex.Message);
-                return;
-            }
-            if (!AddListener(listener.Stop))
+            TcpListener listener = OpenListener(() => OpenTcpListener(MESSAGE_PORT), l => l.Stop, "消息");
+            if (listener == null)
                 return;
             while (!m_bStopped)
             {

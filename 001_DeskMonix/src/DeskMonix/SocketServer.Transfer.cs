@@ -99,17 +99,8 @@ namespace DeskMonix
         /// </summary>
         public void ListerMessage()
         {
-            TcpListener listener;
-            try
-            {
-                listener = OpenTcpListener(FILE_PORT);
-            }
-            catch (SocketException ex)
-            {
-                WriteLog("文件监听失败: " + ex.Message);
-                return;
-            }
-            if (!AddListener(listener.Stop))
+            TcpListener listener = OpenListener(() => OpenTcpListener(FILE_PORT), l => l.Stop, "文件");
+            if (listener == null)
                 return;
             while (!m_bStopped)
             {
@@ -173,17 +164,8 @@ namespace DeskMonix
         /// </summary>
         public void ReviceSendMessage()
         {
-            TcpListener listener;
-            try
-            {
-                listener = OpenTcpListener(REQUEST_PORT);
-            }
-            catch (SocketException ex)
-            {
-                WriteLog("请求监听失败: " + ex.Message);
-                return;
-            }
-            if (!AddListener(listener.Stop))
+            TcpListener listener = OpenListener(() => OpenTcpListener(REQUEST_PORT), l => l.Stop, "请求");
+            if (listener == null)
                 return;
             while (!m_bStopped)
             {
