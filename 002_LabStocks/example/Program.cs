@@ -39,6 +39,7 @@ namespace LabStocksExample
                 BackgroundImage = Image.FromFile(strPart), BackgroundImageLayout = ImageLayout.Stretch,
                 BackColor = Color.SeaGreen, ForeColor = Color.White
             };
+            btnRound.Click += (s, e) => Console.WriteLine("圆角按钮被点击");
 
             UphGraph graph = new UphGraph { Left = 450, Top = 10, Width = 440, Height = 420 };
             // One more piece arrives each second than the second before, so the rate rises.

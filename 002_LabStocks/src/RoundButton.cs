@@ -69,19 +69,7 @@ namespace LabStocks
         {
             var graph = pevent.Graphics;
             graph.SmoothingMode = SmoothingMode.AntiAlias;               // 抗锯齿
-            int radius = RoundRadius;
-
-            int width = this.Width, height = this.Height;
-            //边界圆角 
-            var path = new GraphicsPath();
-            // Each arc uses radius as the full ellipse width and height, so the visible corner
-            // curve is radius/2, e.g. 12 gives a 6-pixel corner.
-            path.AddArc(0, 0, radius, radius, 180, 90);                  // 左上角的弧   
-            path.AddArc(width - radius, 0, radius, radius, 270, 90);     // 右上角的弧   
-            path.AddArc(width - radius, height - radius, radius, radius, 0, 90);  // 右下角的弧  
-            path.AddArc(0, height - radius, radius, radius, 90, 90);     // 左下角的弧   
-            // Closed explicitly: libgdiplus (Mono) clips to nothing with a region from an open path.
-            path.CloseFigure();
+            var path = CreateRoundPath();
             // The region is rebuilt on every paint from the current size, so a resize reshapes the
             // click and draw area on the next repaint.
             this.Region = new Region(path);
@@ -125,6 +113,34 @@ namespace LabStocks
             // 文本也得自己画
             TextRenderer.DrawText(graph, Text, Font, ClientRectangle, ForeColor,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.HorizontalCenter);
+        }
+
+        /// <summary>
+        /// Under Mono a region set while painting clips only the paints after it, so the region is
+        /// also given when the size is set, and the first paint is already round.
+        /// </summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            this.Region = new Region(CreateRoundPath());
+        }
+
+        private GraphicsPath CreateRoundPath()
+        {
+            int radius = RoundRadius;
+
+            int width = this.Width, height = this.Height;
+            //边界圆角 
+            var path = new GraphicsPath();
+            // Each arc uses radius as the full ellipse width and height, so the visible corner
+            // curve is radius/2, e.g. 12 gives a 6-pixel corner.
+            path.AddArc(0, 0, radius, radius, 180, 90);                  // 左上角的弧   
+            path.AddArc(width - radius, 0, radius, radius, 270, 90);     // 右上角的弧   
+            path.AddArc(width - radius, height - radius, radius, radius, 0, 90);  // 右下角的弧  
+            path.AddArc(0, height - radius, radius, radius, 90, 90);     // 左下角的弧   
+            // Closed explicitly: libgdiplus (Mono) clips to nothing with a region from an open path.
+            path.CloseFigure();
+            return path;
         }
 
         private Rectangle CalculateImageBounds(Size imageSize, Rectangle bounds, ImageLayout layout)

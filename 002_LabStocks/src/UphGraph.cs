@@ -233,10 +233,10 @@ namespace LabStocks
             m_chart.Series[m_strUPHName].Points.Clear();//清空数据
 
             // While the buffer is filling, points are placed from the right edge, e.g. 10 samples
-            // give nSpacing 52, which plots at x = 52..61.
+            // give nSpacing 51, which plots at x = 51..60, the newest at the axis end.
             if (m_nCurSeconds < MAX_DATA_LEN)
             {
-                int nSpacing = 1 + (m_arrData.Length - m_nCurSeconds);
+                int nSpacing = 1 + (MAX_DATA_LEN - m_nCurSeconds);
                 for (int k = 0; k < m_nCurSeconds; k++)
                 {
                     m_chart.Series[m_strUPHName].Points.AddXY(k + nSpacing, m_arrData[k]);
@@ -244,10 +244,11 @@ namespace LabStocks
             }
             else
             {
-                // Once full, the saved oldest value sits at x = 0 and the buffer fills x = 1..61.
+                // Once full, the saved oldest value sits at x = 0 and the buffer fills x = 1..60;
+                // the last slot, which only repeats the newest rate, is not drawn.
                 m_chart.Series[m_strUPHName].Points.AddXY(0, m_nFirstValue);
                 //shif temper first
-                for (int j = 0; j < m_arrData.Length; j++)
+                for (int j = 0; j < MAX_DATA_LEN; j++)
                 {
                     m_chart.Series[m_strUPHName].Points.AddXY(j + 1, m_arrData[j]);
                 }

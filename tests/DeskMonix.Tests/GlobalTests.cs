@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,7 @@ namespace DeskMonix.Tests
         public void ModbusAndStateLabels()
         {
             Assert.Equal("Read Holding Registers", Global.GetModbusCommandText(3));
+            Assert.Equal("Preset Multiple Registers", Global.GetModbusCommandText(16));
             Assert.Null(Global.GetModbusCommandText(7));
             Assert.True(Global.IsWriteCommand(15));
             Assert.False(Global.IsWriteCommand(4));
@@ -46,18 +48,18 @@ namespace DeskMonix.Tests
             Assert.Equal("", grid.Rows[1].Cells[1].Value);
         }
 
-        [Fact]
-        public void LocalizedMessageBoxShowsEnglishOutsideChinese()
+        /// <summary>Shows a warning under the culture and gives the box's text and caption.</summary>
+        private static string[] ShowWarning(string strCulture)
         {
             CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
-            string shown = null;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo(strCulture);
+            string[] shown = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
             timer.Tick += (s, e) =>
             {
                 // Mono's message box keeps its text in a field and draws it itself.
                 Form box = Application.OpenForms.Cast<Form>().LastOrDefault();
-                shown = box == null ? null : TestSupport.Field<string>(box, "msgbox_text");
+                shown = box == null ? null : new[] { TestSupport.Field<string>(box, "msgbox_text"), box.Text };
                 box?.Close();
             };
             timer.Start();
@@ -70,7 +72,29 @@ namespace DeskMonix.Tests
                 timer.Dispose();
                 Thread.CurrentThread.CurrentUICulture = culture;
             }
-            Assert.Equal("English", shown);
+            return shown;
+        }
+
+        [Fact]
+        public void LocalizedMessageBoxFollowsTheLanguage()
+        {
+            Assert.Equal(new[] { "English", "Warning" }, ShowWarning("en-US"));
+            Assert.Equal(new[] { "中文", "警告" }, ShowWarning("zh-CN"));
+        }
+
+        [Fact]
+        public void DrawRoundRectLeavesThePanelARegionItCanUse()
+        {
+            using (Form form = new Form())
+            {
+                Panel pan = new Panel { Width = 100, Height = 50 };
+                form.Controls.Add(pan);
+                Global.DrawRoundRect(pan, Pens.Black, 0, 0, 100, 50, 10);
+                Assert.True(pan.Region.IsVisible(50, 25));
+                Assert.False(pan.Region.IsVisible(1, 1));
+                form.Show();
+                pan.Refresh();
+            }
         }
 
         [Fact]

@@ -50,6 +50,14 @@ namespace DeskMonix.Tests
         }
 
         [Fact]
+        public void RoundButtonIsRoundBeforeItsFirstPaint()
+        {
+            RoundButton button = new RoundButton { Width = 200, Height = 60, RoundRadius = 30 };
+            Assert.False(button.Region.IsVisible(1, 1));
+            Assert.True(button.Region.IsVisible(100, 30));
+        }
+
+        [Fact]
         public void UphGraphStoresRatesAfterTheBufferFills()
         {
             UphGraph graph = new UphGraph();
@@ -59,6 +67,11 @@ namespace DeskMonix.Tests
             Assert.True(TestSupport.WaitFor(() => data[0] != 0));
             // 5 pieces in about one second is 18000 an hour.
             Assert.InRange(data[0], 9000, 18000);
+            // The newest rate is drawn at the end of the X axis, inside it.
+            var chart = TestSupport.Field<System.Windows.Forms.DataVisualization.Charting.Chart>(graph, "m_chart");
+            var newest = chart.Series[graph.m_strUPHName].Points.Last();
+            Assert.Equal(chart.ChartAreas[0].AxisX.Maximum, newest.XValue);
+            Assert.Equal(data[0], newest.YValue);
 
             // With the buffer full, the last slot holds a rate, not the 5 pieces.
             typeof(UphGraph).GetField("m_nCurSeconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(graph, 60);

@@ -45,6 +45,22 @@ namespace DeskMonix.Tests
                 Assert.Equal(2, form.m_nRecordPeriod);
                 Assert.Equal("新名字", FormMain.m_socket.m_Name);
                 Assert.Equal("研发部", FormMain.m_socket.m_Position);
+
+                // A folder chosen to receive a file is not the recording folder.
+                string receive = Directory.CreateDirectory(Path.Combine(folder, "receive")).FullName;
+                TestSupport.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = receive;
+                using (Timer accept = new Timer { Interval = 300 })
+                {
+                    accept.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form);
+                        if (dialog != null) dialog.DialogResult = DialogResult.OK;
+                    };
+                    accept.Start();
+                    form.SelectPath();
+                }
+                Assert.Equal(receive, FormMain.m_socket.m_path);
+                Assert.Equal(folder, form.m_strSaveVideoPath);
             }
             finally
             {

@@ -321,7 +321,7 @@ namespace DeskMonix
             };
         }
         /// <summary>
-        /// Choosing a folder also makes it the recording folder. m_bSelect tells the socket whether
+        /// The chosen folder is the receive folder. m_bSelect tells the socket whether
         /// the user picked one or cancelled.
         /// </summary>
         public void SelectPath()
@@ -333,7 +333,7 @@ namespace DeskMonix
             if (result == DialogResult.OK)
             {
                 // 获取用户选择的路径
-                m_strSaveVideoPath = folderBrowserDialog1.SelectedPath;
+                m_strReveivePath = folderBrowserDialog1.SelectedPath;
 
                 // The path is set before m_bSelect, so a receive that sees true reads this folder.
                 m_socket.m_path = folderBrowserDialog1.SelectedPath;
@@ -1420,11 +1420,6 @@ namespace DeskMonix
 
         private void lvwUser_DragDrop(object sender, DragEventArgs e)
         {
-         
-        }
-
-        private void lvwUser_DragEnter(object sender, DragEventArgs e)
-        {
             // 启动新线程处理文件操作，避免阻塞UI线程
             var result = e.Data.GetData(DataFormats.FileDrop);
             // Runs Send on a worker; Send reaches lvwUser through Invoke and waits there for the
@@ -1433,6 +1428,11 @@ namespace DeskMonix
             {
                 Send(true, (string[])result);
             });
+        }
+
+        private void lvwUser_DragEnter(object sender, DragEventArgs e)
+        {
+         
         }
 
         private void RequestToolStripMenuItem_Click(object sender, EventArgs e)

@@ -194,7 +194,7 @@ namespace MarkProess
             else if (cmd == MB_CMD_FMC)
                 return "Force Multiple Coils";
             else if (cmd == MB_CMD_PMR)
-                return "Preset Multiple Regiters";
+                return "Preset Multiple Registers";
             return null;
         }       
 
@@ -246,7 +246,6 @@ namespace MarkProess
             gp.CloseFigure();
             Region R = new Region(gp);
             pan.Region = R;
-            R.Dispose();
             gp.Dispose();
         }
 
@@ -338,16 +337,16 @@ namespace MarkProess
         }
 
         /// <summary>
-        /// The culture test compares the exact name "zh-Hans", so a name such as "zh-CN" takes the
-        /// other branch. Only MSS_ERROR, MSS_WARNING and MSS_NORMAL show a box; MSS_UNKNOWN or any
-        /// other value shows nothing.
+        /// Any Chinese culture (zh-Hans, zh-CN, ...) gets the Chinese text and caption. Only
+        /// MSS_ERROR, MSS_WARNING and MSS_NORMAL show a box; MSS_UNKNOWN or any other value shows
+        /// nothing.
         /// </summary>
         public static void ShowLocalizedMessageBox(int type, string strChinese, string strEnglish)
         {
             string strText;
             string strCaption = "Prompt";
 
-            if (System.Threading.Thread.CurrentThread.CurrentUICulture.Name == "zh-Hans")
+            if (System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "zh")
             {
                 strText = strChinese;
             }
@@ -358,37 +357,37 @@ namespace MarkProess
 
             if (type == MSS_ERROR)
             {
-                if (System.Threading.Thread.CurrentThread.CurrentUICulture.Name == "zh-Hans")
+                if (System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "zh")
                 {
                     strCaption = "错误";
                 }
                 else
                 {
-                    strCaption = "错误";
+                    strCaption = "Error";
                 }
                 MessageBox.Show(strText, strCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             if (type == MSS_WARNING)
             {
-                if (System.Threading.Thread.CurrentThread.CurrentUICulture.Name == "zh-Hans")
+                if (System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "zh")
                 {
                     strCaption = "警告";
                 }
                 else
                 {
-                    strCaption = "警告";
+                    strCaption = "Warning";
                 }
                 MessageBox.Show(strText, strCaption,MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             if (type == MSS_NORMAL)
             {
-                if (System.Threading.Thread.CurrentThread.CurrentUICulture.Name == "zh-Hans")
+                if (System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "zh")
                 {
                     strCaption = "提醒";
                 }
                 else
                 {
-                    strCaption = "提醒";
+                    strCaption = "Prompt";
                 }
                 MessageBox.Show(strText, strCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
