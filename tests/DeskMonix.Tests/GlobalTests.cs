@@ -54,22 +54,17 @@ namespace DeskMonix.Tests
             CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(strCulture);
             string[] shown = null;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
-            {
-                // Mono's message box keeps its text in a field and draws it itself.
-                Form box = Application.OpenForms.Cast<Form>().LastOrDefault();
-                shown = box == null ? null : new[] { TestSupport.Field<string>(box, "msgbox_text"), box.Text };
-                box?.Close();
-            };
-            timer.Start();
             try
             {
-                Global.ShowLocalizedMessageBox(Global.MSS_WARNING, "中文", "English");
+                TestSupport.AnswerDialog(() => Global.ShowLocalizedMessageBox(Global.MSS_WARNING, "中文", "English"), f => true, box =>
+                {
+                    // Mono's message box keeps its text in a field and draws it itself.
+                    shown = new[] { TestSupport.Field<string>(box, "msgbox_text"), box.Text };
+                    box.Close();
+                });
             }
             finally
             {
-                timer.Dispose();
                 Thread.CurrentThread.CurrentUICulture = culture;
             }
             return shown;

@@ -49,16 +49,7 @@ namespace DeskMonix.Tests
                 // A folder chosen to receive a file is not the recording folder.
                 string receive = Directory.CreateDirectory(Path.Combine(folder, "receive")).FullName;
                 TestSupport.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = receive;
-                using (Timer accept = new Timer { Interval = 300 })
-                {
-                    accept.Tick += (s, e) =>
-                    {
-                        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form);
-                        if (dialog != null) dialog.DialogResult = DialogResult.OK;
-                    };
-                    accept.Start();
-                    form.SelectPath();
-                }
+                TestSupport.AnswerDialog(form.SelectPath, f => f != form, dialog => dialog.DialogResult = DialogResult.OK);
                 Assert.Equal(receive, FormMain.m_socket.m_path);
                 Assert.Equal(folder, form.m_strSaveVideoPath);
             }
@@ -122,17 +113,10 @@ namespace DeskMonix.Tests
             TestSupport.WriteOption("[SERVICE]\nreport=http://127.0.0.1:9182/report\n");
             string caption = null;
             using (PageReportBugs page = new PageReportBugs())
-            using (Timer closer = new Timer { Interval = 200 })
             {
                 page.Show();
-                closer.Tick += (s, e) =>
-                {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != page && f.Visible && f.Text == page.Text);
-                    caption = box?.Text;
-                    box?.Close();
-                };
-                closer.Start();
-                page.Controls.OfType<Button>().Single().PerformClick();
+                TestSupport.AnswerDialog(page.Controls.OfType<Button>().Single().PerformClick,
+                    f => f != page && f.Visible && f.Text == page.Text, box => { caption = box.Text; box.Close(); });
             }
             Assert.Equal("建议和报错", caption);
             Assert.False(listener.Pending());

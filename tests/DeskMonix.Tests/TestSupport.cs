@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -31,6 +32,25 @@ namespace DeskMonix.Tests
                 type = type.BaseType;
             }
             return (T)field.GetValue(target);
+        }
+
+        /// <summary>
+        /// Makes the call, which shows a modal dialog, and hands the dialog to answer once it is
+        /// up: the newest open form that isDialog takes. answer ends the dialog.
+        /// </summary>
+        public static void AnswerDialog(Action call, Func<Form, bool> isDialog, Action<Form> answer)
+        {
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(isDialog);
+                    if (dialog != null)
+                        answer(dialog);
+                };
+                timer.Start();
+                call();
+            }
         }
 
         /// <summary>Pumps the UI until the condition holds or the time runs out.</summary>
