@@ -460,7 +460,7 @@ namespace LabStocks
 
         /// <summary>
         /// strField is an XPath relative to the record, and a null value leaves the field
-        /// unchanged. Out-of-range indexes do nothing.
+        /// unchanged. Out-of-range indexes and fields the record lacks do nothing.
         /// </summary>
         public void SetRowText(int index, string strField, string strValue)
         {
@@ -477,9 +477,10 @@ namespace LabStocks
             if (index >= 0 && index < records.Count)
             {
                 XmlElement record = (XmlElement)records[index];
-                if (strValue != null)
+                XmlNode node = record.SelectSingleNode(strField);
+                if (strValue != null && node != null)
                 {
-                    record.SelectSingleNode(strField).InnerText = strValue;
+                    node.InnerText = strValue;
                 }
             }
         }

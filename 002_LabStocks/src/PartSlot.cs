@@ -17,6 +17,11 @@ namespace LabStocks
             // At least one row, so the divisions in Rearrange never divide by zero.
             m_nRows = Math.Max(1, rows);
             // Create Pictures
+            foreach (PictureBox old in m_lstPicture)
+            {
+                old.Image?.Dispose();
+                old.Dispose();
+            }
             this.Controls.Clear();
             m_lstPicture.Clear();
             for (int i = 0; i < m_nSlotCount; i++)
@@ -87,14 +92,18 @@ namespace LabStocks
             // Out-of-range indexes are ignored silently.
             if (nIndex < 0 || nIndex >= m_lstPicture.Count)
                 return;
+            Image old = m_lstPicture[nIndex].Image;
             m_lstPicture[nIndex].Image = Image.FromFile(m_strEmptyImageFile);
+            old?.Dispose();
         }
 
         public void Add(int nIndex)
         {
             if (nIndex < 0 || nIndex >= m_lstPicture.Count)
                 return;
+            Image old = m_lstPicture[nIndex].Image;
             m_lstPicture[nIndex].Image = Image.FromFile(m_strPartImageFile);
+            old?.Dispose();
         }
 
         protected override void Dispose(bool disposing)

@@ -72,7 +72,9 @@ namespace LabStocks
             var path = CreateRoundPath();
             // The region is rebuilt on every paint from the current size, so a resize reshapes the
             // click and draw area on the next repaint.
+            var oldRegion = this.Region;
             this.Region = new Region(path);
+            oldRegion?.Dispose();
 
             // 背景色
             using (SolidBrush brush = new SolidBrush(BackColor))
@@ -101,6 +103,7 @@ namespace LabStocks
                     // Resets the clip so the border and text drawn next are not cut to the image
                     // clip.
                     graph.ResetClip();
+                    region.Dispose();
                 }
             }
 
@@ -109,6 +112,7 @@ namespace LabStocks
             {
                 graph.DrawPath(pen, path);
             }
+            path.Dispose();
 
             // 文本也得自己画
             TextRenderer.DrawText(graph, Text, Font, ClientRectangle, ForeColor,

@@ -254,11 +254,14 @@ namespace LabStocks
                 }
             }
         }
-        public new void Dispose()
+        protected override void Dispose(bool disposing)
         {
-            m_timer?.Stop();
-            m_timer?.Dispose();
-            base.Dispose();
+            if (disposing)
+            {
+                m_timer?.Stop();
+                m_timer?.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ namespace DeskMonix.Tests
             Assert.True(file.SetFieldText(1, "Code", "A7"));
             Assert.True(file.SetFieldText(1, 1, "2.5"));
             Assert.False(file.SetFieldText(2, "Code", "x"));
+            file.SetRowText(1, "Missing", "x");
             Assert.True(file.Flush(out error));
             file.Close();
 
@@ -78,8 +79,11 @@ namespace DeskMonix.Tests
             Assert.True(TestSupport.WaitFor(() => data[59] != 0));
             Assert.Equal(data[59], data[60]);
             Assert.True(data[60] > 5);
-            graph.Stop();
-            graph.Dispose();
+            // Disposed with its form, the graph stops its timer.
+            Form form = new Form();
+            form.Controls.Add(graph);
+            form.Dispose();
+            Assert.False(TestSupport.Field<Timer>(graph, "m_timer").Enabled);
         }
     }
 }

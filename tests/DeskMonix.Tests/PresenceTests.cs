@@ -40,6 +40,12 @@ namespace DeskMonix.Tests
                 // Its own announcement comes back on loopback and lists this user.
                 ListView users = TestSupport.Field<ListView>(form, "lvwUser");
                 Assert.True(TestSupport.WaitFor(() => users.Items.Cast<ListViewItem>().Any(i => i.Text == "Tester" && i.SubItems[1].Text == "QA")));
+
+                // A close that is not the user's, such as shutdown, goes on and ends the listeners.
+                typeof(Form).GetMethod("OnFormClosing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form, new object[] { new FormClosingEventArgs(CloseReason.WindowsShutDown, false) });
+                foreach (string name in new[] { "m_ListerClient", "m_ListerDeskClient", "m_ListerTCPMessage", "m_ListerReceive", "m_ListerMessageReceive" })
+                    Assert.False(TestSupport.Field<Thread>(form, name).IsAlive, name);
             }
             finally
             {

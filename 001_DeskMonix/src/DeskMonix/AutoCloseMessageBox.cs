@@ -94,6 +94,8 @@ namespace DeskMonix
                 }
             };
             countdownTimer.Start();
+            // Show disposes the box after any answer, and the timer goes with it.
+            Disposed += (s, e) => countdownTimer.Dispose();
         }
 
         private void InitializeComponent()

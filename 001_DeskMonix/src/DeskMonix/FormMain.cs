@@ -442,6 +442,7 @@ namespace DeskMonix
 
             ClearFile();
             animatedGif = Properties.Resources.loding;
+            ImageAnimator.Animate(animatedGif, OnFrameChanged);
 
             // ▼▼▼ 必须设置 View 为 Details ▼▼▼
             lvwMeg.View = View.Details;
@@ -917,7 +918,7 @@ namespace DeskMonix
 
         /// <summary>
         /// A user close hides the window to the tray and the process keeps running. Other close
-        /// reasons, such as shutdown, proceed.
+        /// reasons, such as shutdown, proceed and end the listeners.
         /// </summary>
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -927,6 +928,20 @@ namespace DeskMonix
                 e.Cancel = true; // 取消关闭
                 this.Hide();    // 隐藏窗体
                 
+            }
+            else
+            {
+                // The close goes on, so the listener threads stop as on the exit menu; these
+                // foreground threads would otherwise keep the process running.
+                m_socket.StopListener();
+                m_ListerClient.Join();
+                m_ListerDeskClient.Join();
+                m_ListerMessageReceive.Join();
+                m_socket.Broadcast(false);
+                m_ListerReceive.Join();
+                m_ListerTCPMessage.Join();
+                m_socket.Close();
+                notifyIcon1.Dispose();
             }
         }
 

@@ -205,20 +205,22 @@ namespace MarkProess
         /// </summary>
         public static string GetNewXmlFileName(string strTitle, string strDefaultName = null)
         {
-            SaveFileDialog savefileDlg = new SaveFileDialog();
-            savefileDlg.Title = strTitle;            
-            savefileDlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            savefileDlg.Filter = XML_FILE_FILTER_TEXT;
-            if (!String.IsNullOrEmpty(strDefaultName))
+            using (SaveFileDialog savefileDlg = new SaveFileDialog())
             {
-                savefileDlg.FileName = strDefaultName;
+                savefileDlg.Title = strTitle;            
+                savefileDlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                savefileDlg.Filter = XML_FILE_FILTER_TEXT;
+                if (!String.IsNullOrEmpty(strDefaultName))
+                {
+                    savefileDlg.FileName = strDefaultName;
+                }
+                if (DialogResult.OK == savefileDlg.ShowDialog())
+                {
+                    return savefileDlg.FileName;
+                }
+                else
+                    return null;
             }
-            if (DialogResult.OK == savefileDlg.ShowDialog())
-            {
-                return savefileDlg.FileName;
-            }
-            else
-                return null;
         }
 
         public static string GetDefaultDirectory()
