@@ -933,15 +933,7 @@ namespace DeskMonix
             {
                 // The close goes on, so the listener threads stop as on the exit menu; these
                 // foreground threads would otherwise keep the process running.
-                m_socket.StopListener();
-                m_ListerClient.Join();
-                m_ListerDeskClient.Join();
-                m_ListerMessageReceive.Join();
-                m_socket.Broadcast(false);
-                m_ListerReceive.Join();
-                m_ListerTCPMessage.Join();
-                m_socket.Close();
-                notifyIcon1.Dispose();
+                StopListeners();
             }
         }
 
@@ -960,12 +952,20 @@ namespace DeskMonix
             
         }
 
+        private void ExitoolStripMenuItem1_Click(object sender, EventArgs e)
+        {
+            StopListeners();
+            Dispose();
+            Close();
+           
+        }
+
         /// <summary>
         /// StopListener comes first so the listen loops can return. Each Join blocks the UI thread
         /// until its thread ends, so a loop that keeps running stalls exit here. Broadcast(false)
         /// announces going offline before the last threads are joined.
         /// </summary>
-        private void ExitoolStripMenuItem1_Click(object sender, EventArgs e)
+        private void StopListeners()
         {
             m_socket.StopListener();
           
@@ -979,9 +979,6 @@ namespace DeskMonix
             // Mono's NotifyIcon does not join the components container, so the form's Dispose
             // would leave the tray icon to a finalizer that blocks the process at exit.
             notifyIcon1.Dispose();
-            Dispose();
-            Close();
-           
         }
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
         {
