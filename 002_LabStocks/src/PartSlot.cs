@@ -120,7 +120,7 @@ namespace LabStocks
             this.SuspendLayout();
             this.AutoScaleDimensions = new SizeF(9F, 18F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Name = "SpaneBantSocket";
+            this.Name = "PartSlot";
             this.Size = new Size(546, 441);
             this.ResumeLayout(false);
         }

@@ -56,7 +56,7 @@ namespace LabStocks
             {
                 // Clamped to at least 1, so a zero or negative radius never reaches AddArc, which
                 // needs a positive arc size.
-                _roundRadius = Math.Max(0 + 1, value);
+                _roundRadius = Math.Max(1, value);
                 Refresh();
             }
         }

@@ -34,7 +34,7 @@ namespace LabStocks
 
         private bool m_bStarted = false;
 
-        private double m_nFirstValue = 0.0f;
+        private double m_nFirstValue = 0.0;
 
         public UphGraph()
         {
@@ -119,7 +119,7 @@ namespace LabStocks
         }
         public double MaxYValue
         {
-            get { return (m_nMaxPieces); }
+            get { return m_nMaxPieces; }
             set
             {
                 m_nMaxPieces = value;
@@ -131,7 +131,7 @@ namespace LabStocks
         }
         public int MaxXValue
         {
-            get { return (m_nMaxHours); }
+            get { return m_nMaxHours; }
             set
             {
             }

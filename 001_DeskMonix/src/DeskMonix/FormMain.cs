@@ -1356,7 +1356,7 @@ namespace DeskMonix
             if (m_bRecordStarted)
             {
                 
-                MessageBox.Show($"请停止录制");
+                MessageBox.Show("请停止录制");
                 return; // Prevent starting while already started
             }
             // 在录制开始时执行路径检查
@@ -1373,7 +1373,7 @@ namespace DeskMonix
                 // stamp, which the log line below uses. Frame rate is fixed at 30 and codec at
                 // Motion JPEG. Quality is capped at 100, so the default 70 passes as 70 and 120
                 // would pass as 100.
-                m_dRecorder = new Recorder(new FormMain(m_strSaveVideoPath + "\\" + (m_strFileName = string.Format("{0:yyyy-MM-dd-HH-mm-ss}", DateTime.Now)) + ".avi", int.Parse("30"), Codecs.MotionJpeg, m_quality > 100 ? 100 : m_quality));
+                m_dRecorder = new Recorder(new FormMain(m_strSaveVideoPath + "\\" + (m_strFileName = string.Format("{0:yyyy-MM-dd-HH-mm-ss}", DateTime.Now)) + ".avi", 30, Codecs.MotionJpeg, m_quality > 100 ? 100 : m_quality));
                 m_bRecordStarted = true;
             btnStop.Enabled = true;
             btnStart.Enabled = false;
@@ -1387,7 +1387,7 @@ namespace DeskMonix
             }
             else
             {
-                MessageBox.Show($"请选择保存路径");
+                MessageBox.Show("请选择保存路径");
             }
             
         }
@@ -1414,7 +1414,7 @@ namespace DeskMonix
             }
             else
             {
-                MessageBox.Show($"请开始录制");
+                MessageBox.Show("请开始录制");
             }
         }
 
