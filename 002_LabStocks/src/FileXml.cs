@@ -201,7 +201,6 @@ namespace LabStocks
                 XmlElement rowElement = m_doc.CreateElement(m_strRecordName);
                 m_data.AppendChild(rowElement);
 
-                int col = 0;
                 foreach (XmlNode node in headers)
                 {
                     XmlElement nodeElement = (XmlElement)node;
@@ -210,8 +209,7 @@ namespace LabStocks
                     // Each field element is named after the column's Name text. Renaming a column
                     // later does not rename fields already in the records; only a further
                     // Reorganize, which wipes the data, brings them in line.
-                    XmlElement fieldElement = AddChild(rowElement, strColName, "");
-                    col++;
+                    AddChild(rowElement, strColName, "");
                 }
             }
 
@@ -541,8 +539,7 @@ namespace LabStocks
                     if (field >= 0 && field < fields.Count)
                     {
                         XmlElement f = (XmlElement)fields[field];
-                        string strText = f.InnerText;
-                        return strText;
+                        return f.InnerText;
                     }
                 }
                 catch (System.Xml.XPath.XPathException ex)
@@ -611,8 +608,7 @@ namespace LabStocks
                         return null;
                     }
 
-                    String strText = node.InnerText;
-                    return strText;
+                    return node.InnerText;
                 }
                 catch (System.Xml.XPath.XPathException ex)
                 {

@@ -470,7 +470,7 @@ namespace DeskMonix
             UpdateAIDIalogue();
             // 确保监听器准备就绪后发送广播
             System.Threading.Thread.Sleep(200);
-            var broadcastTask = Task.Run(() =>
+            Task.Run(() =>
             {
                 try
                 {
@@ -1129,7 +1129,7 @@ namespace DeskMonix
             Set.m_strName = m_socket.m_Name;
             Set.m_Position = m_socket.m_Position;
             Set.m_nRecordPeriod = m_nRecordPeriod;
-            DialogResult result = Set.ShowDialog();
+            Set.ShowDialog();
 
             m_strSaveVideoPath = Set.m_strRecordPath;
             m_socket.m_Name = Set.m_strName;

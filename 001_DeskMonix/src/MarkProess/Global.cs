@@ -246,8 +246,7 @@ namespace MarkProess
             gp.AddArc(X, Y, radius * 2, radius * 2, 180, 90);
             // Joins the last arc back to the first line so the region is one closed shape.
             gp.CloseFigure();
-            Region R = new Region(gp);
-            pan.Region = R;
+            pan.Region = new Region(gp);
             gp.Dispose();
         }
 
@@ -331,7 +330,6 @@ namespace MarkProess
                 for (int j = 0; j < dataGrid.ColumnCount; j++)
                 {
                     string strName = dataGrid.Columns[j].Name;
-                    int colChange = columnOffset + j;
                     dataGrid.Rows[RowIndex].Cells[j].Value = fileXml.GetFieldText(i, strName);
                 }
             }
