@@ -44,7 +44,7 @@ namespace DeskMonix.Tests
                 // A close that is not the user's, such as shutdown, goes on and ends the listeners.
                 typeof(Form).GetMethod("OnFormClosing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(form, new object[] { new FormClosingEventArgs(CloseReason.WindowsShutDown, false) });
-                foreach (string name in new[] { "m_ListerClient", "m_ListerDeskClient", "m_ListerTCPMessage", "m_ListerReceive", "m_ListerMessageReceive" })
+                foreach (string name in new[] { "m_ListenerClient", "m_ListenerDeskClient", "m_ListenerTCPMessage", "m_ListenerReceive", "m_ListenerMessageReceive" })
                     Assert.False(TestSupport.Field<Thread>(form, name).IsAlive, name);
             }
             finally

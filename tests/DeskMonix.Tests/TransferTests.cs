@@ -17,7 +17,7 @@ namespace DeskMonix.Tests
             int index = server.GetTagIndex();
             server.ServerdBoolEvent += (s, e) => { if (e.iIndex == index) lock (states) states.Add(e.iState); };
             server.ServerdSelectPathEvent += (s, e) => { server.m_path = folder; server.m_bSelect = bAccept; };
-            Thread listener = new Thread(server.ListerMessage);
+            Thread listener = new Thread(server.ListenMessage);
             listener.Start();
             try
             {

@@ -33,11 +33,11 @@ namespace DeskMonix
         /// it.
         /// </summary>
         public static SocketServer m_socket;
-        private Thread m_ListerClient;
-        private Thread m_ListerDeskClient;
-        private Thread m_ListerReceive;
-        private Thread m_ListerMessageReceive;
-        private Thread m_ListerTCPMessage;
+        private Thread m_ListenerClient;
+        private Thread m_ListenerDeskClient;
+        private Thread m_ListenerReceive;
+        private Thread m_ListenerMessageReceive;
+        private Thread m_ListenerTCPMessage;
         public int m_fps=30;
         public int m_quality=70;
         public string m_strReveivePath="";
@@ -64,18 +64,18 @@ namespace DeskMonix
             // only after InitializeComponent, so handlers never see null controls.
             m_socket = new SocketServer(this);
             InitializeComponent();
-            m_socket.ServerdEvent += MqttServerWrapper_ServerEvent;
-            m_socket.ServerdBoolEvent += MqttServerWrapper_ServerdBoolEvent;
-            m_socket.ServerdPathEvent += MqttServerWrapper_ServerPathEvent;
-            m_socket.ServerdUserUpdateEvent += MqttServerWrapper_ServerdUserUpdateEvent;
-            m_socket.ServerdSelectPathEvent += MqttServerWrapper_ServerdSelectPathEvent;
-            m_socket.ServerdSendEvent += MqttServerWrapper_ServerdSelectPathEvent;
-            m_socket.MessageServerdSendventArgs += MqttServerWrapper_MessageServerdSendventArgs;
-            m_socket.ServerdDeskEvent += MqttServerWrapper_ServerdDeskEvent;
+            m_socket.ServerdEvent += SocketServer_ServerEvent;
+            m_socket.ServerdBoolEvent += SocketServer_ServerdBoolEvent;
+            m_socket.ServerdPathEvent += SocketServer_ServerPathEvent;
+            m_socket.ServerdUserUpdateEvent += SocketServer_ServerdUserUpdateEvent;
+            m_socket.ServerdSelectPathEvent += SocketServer_ServerdSelectPathEvent;
+            m_socket.ServerdSendEvent += SocketServer_ServerdSelectPathEvent;
+            m_socket.MessageServerdSendventArgs += SocketServer_MessageServerdSendventArgs;
+            m_socket.ServerdDeskEvent += SocketServer_ServerdDeskEvent;
         }
 
         // 桌面共享事件
-        public void MqttServerWrapper_ServerdDeskEvent(object sender, ServerdSendventArgs e)
+        public void SocketServer_ServerdDeskEvent(object sender, ServerdSendventArgs e)
         {
             // Socket events arrive on listener threads, so the view form is created and shown on
             // the UI thread that owns lvwMeg.
@@ -102,7 +102,7 @@ namespace DeskMonix
 
             }
         }
-        public void MqttServerWrapper_MessageServerdSendventArgs(object sender, MessageServerdSendventArgs e)
+        public void SocketServer_MessageServerdSendventArgs(object sender, MessageServerdSendventArgs e)
         {
             if (lvwMeg.InvokeRequired)
             {
@@ -159,7 +159,7 @@ namespace DeskMonix
             _messageForm.UpdateContent();
             _messageForm.Activate();
         }
-        public void MqttServerWrapper_ServerdSelectPathEvent(object sender, ServerdSendventArgs e)
+        public void SocketServer_ServerdSelectPathEvent(object sender, ServerdSendventArgs e)
         {
             if (lvwMeg.InvokeRequired)
             {
@@ -232,7 +232,7 @@ namespace DeskMonix
                 lvwMeg.Items.Insert(0, item1);
             }
         }
-        public void MqttServerWrapper_ServerdBoolEvent(object sender, ServerdBoolEventArgs e)
+        public void SocketServer_ServerdBoolEvent(object sender, ServerdBoolEventArgs e)
         {
             if (lvwMeg.InvokeRequired)
             {
@@ -300,11 +300,11 @@ namespace DeskMonix
         public void WriteFilePath(string message, string FilrPath)
         {
         }
-        private void MqttServerWrapper_ServerEvent(object sender, ServerdEventArgs e)
+        private void SocketServer_ServerEvent(object sender, ServerdEventArgs e)
         {
             WriteLog(e.Messgae);
         }
-        private void MqttServerWrapper_ServerPathEvent(object sender, ServerdEventArgs e)
+        private void SocketServer_ServerPathEvent(object sender, ServerdEventArgs e)
         {
             WriteFilePath(e.Messgae, m_strReveivePath);
         }
@@ -348,7 +348,7 @@ namespace DeskMonix
         /// Shares its name with the handler above and differs only by argument type. Which one an
         /// event subscription binds to follows that event's delegate type.
         /// </summary>
-        public void MqttServerWrapper_ServerdSelectPathEvent(object sender, ServerdEventArgs e)
+        public void SocketServer_ServerdSelectPathEvent(object sender, ServerdEventArgs e)
         {
             if (lvwUser.InvokeRequired)
             {
@@ -364,7 +364,7 @@ namespace DeskMonix
         /// BeginInvoke lets the socket thread continue without waiting for the list rebuild, unlike
         /// the Invoke used by the other handlers.
         /// </summary>
-        public void MqttServerWrapper_ServerdUserUpdateEvent(object sender, ServerdEventArgs e)
+        public void SocketServer_ServerdUserUpdateEvent(object sender, ServerdEventArgs e)
         {
             // 必须通过 Invoke 或 BeginInvoke 在 UI 线程操作控件
             if (lvwUser.InvokeRequired)
@@ -458,14 +458,14 @@ namespace DeskMonix
             // Runs after the column exists so the single column spans the list's client width.
             lvwMeg.Columns[0].Width = lvwMeg.ClientSize.Width;
             m_socket.GetComputeName();
-            m_ListerClient = new Thread(m_socket.ListenBroadcasts);
-            m_ListerClient.Start();
+            m_ListenerClient = new Thread(m_socket.ListenBroadcasts);
+            m_ListenerClient.Start();
 
-            m_ListerDeskClient = new Thread(m_socket.ListenBroadcastsDesk);
-            m_ListerDeskClient.Start();
+            m_ListenerDeskClient = new Thread(m_socket.ListenBroadcastsDesk);
+            m_ListenerDeskClient.Start();
 
-            m_ListerTCPMessage = new Thread(m_socket.ReviceTcpMessage);
-            m_ListerTCPMessage.Start();
+            m_ListenerTCPMessage = new Thread(m_socket.ReviceTcpMessage);
+            m_ListenerTCPMessage.Start();
             m_socket.SetBroadCastOption();
             UpdateAIDIalogue();
             // 确保监听器准备就绪后发送广播
@@ -506,11 +506,11 @@ namespace DeskMonix
                 m_strSaveVideoPath = System.Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
             }
             #endregion
-            m_ListerReceive = new Thread(m_socket.ListerMessage);
-            m_ListerReceive.Start();
+            m_ListenerReceive = new Thread(m_socket.ListenMessage);
+            m_ListenerReceive.Start();
 
-            m_ListerMessageReceive = new Thread(m_socket.ReviceSendMessage);
-            m_ListerMessageReceive.Start();
+            m_ListenerMessageReceive = new Thread(m_socket.ReviceSendMessage);
+            m_ListenerMessageReceive.Start();
             // Start the timer
             timer1.Enabled = true;
         }
@@ -716,14 +716,14 @@ namespace DeskMonix
                             // task sends its own target. Tag holds the address and the first
                             // column the user name, passed to m_socket.Send in that order.
                             string targetCopy = item.Tag.ToString();
-                            string ipCopy = item.SubItems[0].Text;
+                            string nameCopy = item.SubItems[0].Text;
                             string filePathCopy = copiedFiles[i];
                             i++;
                             Task.Run(() =>
                             {
                                 try
                                 {
-                                    m_socket.Send(targetCopy, ipCopy, filePathCopy, m_socket.GetTagIndex());
+                                    m_socket.Send(targetCopy, nameCopy, filePathCopy, m_socket.GetTagIndex());
                                 }
                                 catch (Exception ex)
                                 {
@@ -767,14 +767,14 @@ namespace DeskMonix
                                 foreach (ListViewItem item in lvwUser.SelectedItems)
                             {
                                 string targetCopy = item.Tag.ToString();
-                                string ipCopy = item.SubItems[0].Text;
+                                string nameCopy = item.SubItems[0].Text;
                                 string filePathCopy = copiedFiles[i];
                                 i++;
                                 Task.Run(() =>
                                 {
                                     try
                                     {
-                                        m_socket.Send(targetCopy, ipCopy, filePathCopy, m_socket.GetTagIndex());
+                                        m_socket.Send(targetCopy, nameCopy, filePathCopy, m_socket.GetTagIndex());
                                     }
                                     catch (Exception ex)
                                     {
@@ -969,12 +969,12 @@ namespace DeskMonix
         {
             m_socket.StopListener();
           
-            m_ListerClient.Join();
-            m_ListerDeskClient.Join();
-            m_ListerMessageReceive.Join();
+            m_ListenerClient.Join();
+            m_ListenerDeskClient.Join();
+            m_ListenerMessageReceive.Join();
             m_socket.Broadcast(false);
-            m_ListerReceive.Join();
-            m_ListerTCPMessage.Join();
+            m_ListenerReceive.Join();
+            m_ListenerTCPMessage.Join();
             m_socket.Close();
             // Mono's NotifyIcon does not join the components container, so the form's Dispose
             // would leave the tray icon to a finalizer that blocks the process at exit.

@@ -97,7 +97,7 @@ namespace DeskMonix
         /// Takes incoming files one at a time: the user picks a folder (ServerdSelectPathEvent)
         /// or refuses.
         /// </summary>
-        public void ListerMessage()
+        public void ListenMessage()
         {
             TcpListener listener = OpenListener(() => OpenTcpListener(FILE_PORT), l => l.Stop, "文件");
             if (listener == null)
