@@ -13,7 +13,7 @@ namespace LabStocks
     /// </summary>
     public class FileXml
     {
-        private bool m_bOpend = false;
+        private bool m_bOpened = false;
         private bool m_bReadOnly = true;
         private XmlDocument m_doc = null;
         private XmlElement m_profile = null;
@@ -160,7 +160,7 @@ namespace LabStocks
                 // The open and writable flags must be set before Reorganize, which returns at once
                 // on a closed or read-only file and would leave Params empty.
                 m_bReadOnly = false;
-                m_bOpend = true;
+                m_bOpened = true;
                 m_nVersion = CUR_FILE_VERSION;
                 m_strFilePath = strFilePath;
 
@@ -170,9 +170,9 @@ namespace LabStocks
             }
             catch (System.Exception ex)
             {
-                // An exception from Reorganize arrives here after m_bOpend was already set, so the
+                // An exception from Reorganize arrives here after m_bOpened was already set, so the
                 // flag is reset. The document fields stay assigned but unused.
-                m_bOpend = false;
+                m_bOpened = false;
                 strError = ex.Message;
                 return false;
             }
@@ -181,7 +181,7 @@ namespace LabStocks
         // Only create enough data records.
         public void Reorganize()
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return;
 
             if (m_bReadOnly)
@@ -218,7 +218,7 @@ namespace LabStocks
 
         public bool IsOpened()
         {
-            return m_bOpend;
+            return m_bOpened;
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace LabStocks
         {
             strError = "";
 
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return false;
 
             if (m_bReadOnly)
@@ -279,7 +279,7 @@ namespace LabStocks
         /// </summary>
         public bool Open(string strFilePath, bool bReadOnly = false)
         {
-            if (m_bOpend)
+            if (m_bOpened)
             {
                 return false;
             }
@@ -314,15 +314,15 @@ namespace LabStocks
                 // The file counts as open only when all three sections exist. The row count comes
                 // from the profile, while the field accessors use the actual number of records
                 // under Params.
-                m_bOpend = m_profile != null && m_header != null && m_data != null;
+                m_bOpened = m_profile != null && m_header != null && m_data != null;
 
-                if (m_bOpend)
+                if (m_bOpened)
                 {
                     m_strFilePath = strFilePath;
                     m_bReadOnly = bReadOnly;
                 }
 
-                return m_bOpend;
+                return m_bOpened;
             }
             catch
             {
@@ -336,10 +336,10 @@ namespace LabStocks
         /// </summary>
         public void Close()
         {
-            if (m_bOpend)
+            if (m_bOpened)
             {
                 m_bReadOnly = true;
-                m_bOpend = false;
+                m_bOpened = false;
             }
 
             if (m_doc != null)
@@ -359,7 +359,7 @@ namespace LabStocks
             m_nColCount = 0;
             m_nVersion = 0;
             // An empty path, not null. GetFilePath still returns null once closed, because it
-            // checks m_bOpend first.
+            // checks m_bOpened first.
             m_strFilePath = "";
         }
 
@@ -379,7 +379,7 @@ namespace LabStocks
         /// </summary>
         private void SetColumnData(int index, string strField, string strValue)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return;
 
             if (m_bReadOnly)
@@ -427,7 +427,7 @@ namespace LabStocks
         /// </summary>
         private string GetColumnData(int index, string strField)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             LabUtility.Assert(m_header != null);
@@ -462,7 +462,7 @@ namespace LabStocks
         /// </summary>
         public void SetRowText(int index, string strField, string strValue)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return;
 
             if (m_bReadOnly)
@@ -489,7 +489,7 @@ namespace LabStocks
         /// </summary>
         public string GetRowText(int index)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             LabUtility.Assert(m_data != null);
@@ -524,7 +524,7 @@ namespace LabStocks
         /// </summary>
         public string GetFieldText(int row, int field)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             LabUtility.Assert(m_data != null);
@@ -553,7 +553,7 @@ namespace LabStocks
 
         public bool SetFieldText(int row, int field, string strValue)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return false;
 
             if (m_bReadOnly)
@@ -590,7 +590,7 @@ namespace LabStocks
         /// </summary>
         public string GetFieldText(int row, string strField)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             LabUtility.Assert(m_data != null);
@@ -621,7 +621,7 @@ namespace LabStocks
             
         public bool SetFieldText(int row, string strField, string strValue)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return false;
 
             if (m_bReadOnly)
@@ -656,7 +656,7 @@ namespace LabStocks
 
         public float GetFieldFloat(int row, string strField)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return 0;
 
             LabUtility.Assert(m_data != null);
@@ -694,7 +694,7 @@ namespace LabStocks
 
         public double GetFieldDouble(int row, string strField)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return 0;
 
             LabUtility.Assert(m_data != null);
@@ -731,7 +731,7 @@ namespace LabStocks
 
         public int GetFieldInt(int index, string strField)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return 0;
 
             LabUtility.Assert(m_data != null);
@@ -768,7 +768,7 @@ namespace LabStocks
 
         public bool GetFieldBool(int index, string strField)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return false;
 
             LabUtility.Assert(m_data != null);
@@ -804,7 +804,7 @@ namespace LabStocks
 
         public string GetRecordName()
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             return m_strRecordName;
@@ -812,7 +812,7 @@ namespace LabStocks
 
         public string GetFileTag()
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             return m_strTag;
@@ -824,7 +824,7 @@ namespace LabStocks
         /// </summary>
         public void SetRecordName(string strName)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return;
 
             m_strRecordName = strName;
@@ -836,7 +836,7 @@ namespace LabStocks
         /// </summary>
         public void SetFileTag(string strTag)
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return;
 
             m_strTag = strTag;
@@ -844,7 +844,7 @@ namespace LabStocks
 
         public string GetFilePath()
         {
-            if (!m_bOpend)
+            if (!m_bOpened)
                 return null;
 
             return m_strFilePath;

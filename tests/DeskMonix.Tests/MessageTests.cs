@@ -27,9 +27,9 @@ namespace DeskMonix.Tests
         public void MessageToOwnListenerIsKeptAndRaisesTheEvent()
         {
             SocketServer server = new SocketServer(null) { m_strAddress = "127.0.0.1", m_Name = "Tester" };
-            MessageServerdSendventArgs raised = null;
-            server.MessageServerdSendventArgs += (s, e) => raised = e;
-            Thread listener = new Thread(server.ReviceTcpMessage);
+            MessageServerdSendEventArgs raised = null;
+            server.MessageServerdSendEvent += (s, e) => raised = e;
+            Thread listener = new Thread(server.ReceiveTcpMessage);
             listener.Start();
             try
             {
@@ -55,8 +55,8 @@ namespace DeskMonix.Tests
         {
             SocketServer server = new SocketServer(null) { m_strAddress = "127.0.0.2", m_Name = "Tester" };
             int raised = 0;
-            server.MessageServerdSendventArgs += (s, e) => raised++;
-            Thread listener = new Thread(server.ReviceTcpMessage);
+            server.MessageServerdSendEvent += (s, e) => raised++;
+            Thread listener = new Thread(server.ReceiveTcpMessage);
             listener.Start();
             FormQuickMessage form = new FormQuickMessage { m_socket = server };
             try

@@ -48,7 +48,7 @@ namespace DeskMonix.Tests
             new Random(3).NextBytes(data);
             File.WriteAllBytes(file, data);
             List<int> states = SendToSelf(true, target, file);
-            Assert.Equal(new[] { SocketServer.SENDLODDING, SocketServer.SENDSUCCESS }, states);
+            Assert.Equal(new[] { SocketServer.SENDLOADING, SocketServer.SENDSUCCESS }, states);
             Assert.Equal(data, File.ReadAllBytes(Path.Combine(target, "data.bin")));
         }
 
@@ -72,7 +72,7 @@ namespace DeskMonix.Tests
             List<int> states = new List<int>();
             server.ServerdBoolEvent += (s, e) => states.Add(e.iState);
             server.Send("127.0.0.1", "Nobody", file, server.GetTagIndex());
-            Assert.Equal(new[] { SocketServer.SENDLODDING, SocketServer.SENDERR }, states);
+            Assert.Equal(new[] { SocketServer.SENDLOADING, SocketServer.SENDERR }, states);
         }
     }
 }

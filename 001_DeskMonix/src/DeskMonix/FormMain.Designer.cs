@@ -190,7 +190,7 @@ namespace DeskMonix
             this.ExitToolStripMenuItem1.Name = "ExitToolStripMenuItem1";
             this.ExitToolStripMenuItem1.Size = new System.Drawing.Size(136, 22);
             this.ExitToolStripMenuItem1.Text = "退出";
-            this.ExitToolStripMenuItem1.Click += new System.EventHandler(this.ExitoolStripMenuItem1_Click);
+            this.ExitToolStripMenuItem1.Click += new System.EventHandler(this.ExitToolStripMenuItem1_Click);
             // 
             // panel1
             // 

@@ -40,7 +40,7 @@ namespace DeskMonix
         private Thread m_ListenerTCPMessage;
         public int m_fps=30;
         public int m_quality=70;
-        public string m_strReveivePath="";
+        public string m_strReceivePath="";
         public int m_iRecord = 0;
         string m_strFileName;
         public string m_strSaveVideoPath="";
@@ -51,11 +51,11 @@ namespace DeskMonix
         int m_nAdIndex = 1;// 1: the designer's text and m_strAdUrl (青桐工作室) show first
         // Define the desired duration limit in minutes
         public const int MAX_VIDEO_DURATION = 40;
-        private const int MAX_RECORD_PERDIOD = 2400;
+        private const int MAX_RECORD_PERIOD = 2400;
 
         private System.Drawing.Image animatedGif;
         private System.Windows.Forms.Timer gifTimer;
-        public FileDropHandler FileDroper;
+        public FileDropHandler FileDropper;
         private FormDeskShare _formDesk;
 
         public FormMain()
@@ -70,12 +70,12 @@ namespace DeskMonix
             m_socket.ServerdUserUpdateEvent += SocketServer_ServerdUserUpdateEvent;
             m_socket.ServerdSelectPathEvent += SocketServer_ServerdSelectPathEvent;
             m_socket.ServerdSendEvent += SocketServer_ServerdSelectPathEvent;
-            m_socket.MessageServerdSendventArgs += SocketServer_MessageServerdSendventArgs;
+            m_socket.MessageServerdSendEvent += SocketServer_MessageServerdSendEvent;
             m_socket.ServerdDeskEvent += SocketServer_ServerdDeskEvent;
         }
 
         // 桌面共享事件
-        public void SocketServer_ServerdDeskEvent(object sender, ServerdSendventArgs e)
+        public void SocketServer_ServerdDeskEvent(object sender, ServerdSendEventArgs e)
         {
             // Socket events arrive on listener threads, so the view form is created and shown on
             // the UI thread that owns lvwMeg.
@@ -102,7 +102,7 @@ namespace DeskMonix
 
             }
         }
-        public void SocketServer_MessageServerdSendventArgs(object sender, MessageServerdSendventArgs e)
+        public void SocketServer_MessageServerdSendEvent(object sender, MessageServerdSendEventArgs e)
         {
             if (lvwMeg.InvokeRequired)
             {
@@ -159,7 +159,7 @@ namespace DeskMonix
             _messageForm.UpdateContent();
             _messageForm.Activate();
         }
-        public void SocketServer_ServerdSelectPathEvent(object sender, ServerdSendventArgs e)
+        public void SocketServer_ServerdSelectPathEvent(object sender, ServerdSendEventArgs e)
         {
             if (lvwMeg.InvokeRequired)
             {
@@ -188,16 +188,16 @@ namespace DeskMonix
                 {
                     if (e.iState == SocketServer.SENDSUCCESS)
                     {
-                        // The state codes double as image indexes: SENDSUCCESS, SENDLODDING and
+                        // The state codes double as image indexes: SENDSUCCESS, SENDLOADING and
                         // SENDERR must stay valid positions in imageList1 (SendOK, loding.gif,
                         // Err). The Tag is rebuilt with m_socket.m_path as it is when the status
                         // arrives. lvwMeg_MouseDoubleClick opens that path.
                         item.ImageIndex = SocketServer.SENDSUCCESS;
                         item.Tag=new PathTag() { Index= e.iIndex , Path=m_socket.m_path };
                     }
-                    else if (e.iState == SocketServer.SENDLODDING)
+                    else if (e.iState == SocketServer.SENDLOADING)
                     {
-                        item.ImageIndex = SocketServer.SENDLODDING;
+                        item.ImageIndex = SocketServer.SENDLOADING;
                         item.Tag = new PathTag() { Index = e.iIndex, Path = m_socket.m_path };
                     }
                     else if (e.iState == SocketServer.SENDERR)
@@ -211,7 +211,7 @@ namespace DeskMonix
             if (nGetTag == 0)
             {
                 string currentTime = DateTime.Now.ToString("HH:mm:ss");
-                string message = $"{currentTime} => {e.Messgae}";
+                string message = $"{currentTime} => {e.Message}";
                 ListViewItem item1 = new ListViewItem(message);
                 item1.Tag = new PathTag() { Index = e.iIndex };
                 if (e.iState == SocketServer.SENDSUCCESS)
@@ -219,9 +219,9 @@ namespace DeskMonix
                     item1.ImageIndex = SocketServer.SENDSUCCESS;
                     item1.Tag = new PathTag() { Index = e.iIndex,Path=m_socket.m_path };
                 }
-                else if (e.iState == SocketServer.SENDLODDING)
+                else if (e.iState == SocketServer.SENDLOADING)
                 {
-                    item1.ImageIndex = SocketServer.SENDLODDING;
+                    item1.ImageIndex = SocketServer.SENDLOADING;
                     item1.Tag = new PathTag() { Index = e.iIndex, Path = m_socket.m_path };
                 }
                 else if (e.iState == SocketServer.SENDERR)
@@ -297,16 +297,16 @@ namespace DeskMonix
                 AddLogItem(message, false);
             }
         }
-        public void WriteFilePath(string message, string FilrPath)
+        public void WriteFilePath(string message, string filePath)
         {
         }
         private void SocketServer_ServerEvent(object sender, ServerdEventArgs e)
         {
-            WriteLog(e.Messgae);
+            WriteLog(e.Message);
         }
         private void SocketServer_ServerPathEvent(object sender, ServerdEventArgs e)
         {
-            WriteFilePath(e.Messgae, m_strReveivePath);
+            WriteFilePath(e.Message, m_strReceivePath);
         }
 
         public SharpAvi.Output.AviWriter CreateAviWriter()
@@ -333,7 +333,7 @@ namespace DeskMonix
             if (result == DialogResult.OK)
             {
                 // 获取用户选择的路径
-                m_strReveivePath = folderBrowserDialog1.SelectedPath;
+                m_strReceivePath = folderBrowserDialog1.SelectedPath;
 
                 // The path is set before m_bSelect, so a receive that sees true reads this folder.
                 m_socket.m_path = folderBrowserDialog1.SelectedPath;
@@ -415,7 +415,7 @@ namespace DeskMonix
         /// The DeskCarema flag in the option file both enables the button and picks its image. A
         /// missing key reads as false.
         /// </summary>
-        public void UpdateAIDIalogue()
+        public void UpdateAIDialogue()
         {
             LabStocks.FileOption calc = new LabStocks.FileOption(SocketServer.strAppPath+ "\\"+SocketServer.OPTION_FILE);
             btnDialougue.Enabled = calc.GetBool("USER", "DeskCarema", false);
@@ -438,7 +438,7 @@ namespace DeskMonix
         private void Form1_Load(object sender, EventArgs e)
         {
             GetIP();
-            FileDroper = new FileDropHandler(lvwUser);
+            FileDropper = new FileDropHandler(lvwUser);
 
             ClearFile();
             animatedGif = Properties.Resources.loding;
@@ -457,17 +457,17 @@ namespace DeskMonix
             lvwMeg.Columns.Add("事件", 300);
             // Runs after the column exists so the single column spans the list's client width.
             lvwMeg.Columns[0].Width = lvwMeg.ClientSize.Width;
-            m_socket.GetComputeName();
+            m_socket.GetComputerName();
             m_ListenerClient = new Thread(m_socket.ListenBroadcasts);
             m_ListenerClient.Start();
 
             m_ListenerDeskClient = new Thread(m_socket.ListenBroadcastsDesk);
             m_ListenerDeskClient.Start();
 
-            m_ListenerTCPMessage = new Thread(m_socket.ReviceTcpMessage);
+            m_ListenerTCPMessage = new Thread(m_socket.ReceiveTcpMessage);
             m_ListenerTCPMessage.Start();
             m_socket.SetBroadCastOption();
-            UpdateAIDIalogue();
+            UpdateAIDialogue();
             // 确保监听器准备就绪后发送广播
             System.Threading.Thread.Sleep(200);
             Task.Run(() =>
@@ -509,7 +509,7 @@ namespace DeskMonix
             m_ListenerReceive = new Thread(m_socket.ListenMessage);
             m_ListenerReceive.Start();
 
-            m_ListenerMessageReceive = new Thread(m_socket.ReviceSendMessage);
+            m_ListenerMessageReceive = new Thread(m_socket.ReceiveSendMessage);
             m_ListenerMessageReceive.Start();
             // Start the timer
             timer1.Enabled = true;
@@ -952,7 +952,7 @@ namespace DeskMonix
             
         }
 
-        private void ExitoolStripMenuItem1_Click(object sender, EventArgs e)
+        private void ExitToolStripMenuItem1_Click(object sender, EventArgs e)
         {
             StopListeners();
             Dispose();
@@ -1136,7 +1136,7 @@ namespace DeskMonix
             m_socket.m_Position = Set.m_Position;
             m_nRecordPeriod = Set.m_nRecordPeriod;
             m_socket.Broadcast(true);
-            UpdateAIDIalogue();
+            UpdateAIDialogue();
         }
 
         private void SettingToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1274,7 +1274,7 @@ namespace DeskMonix
                 // animate.
                 if (item.ImageIndex >= 0 && item.ImageIndex < lvwMeg.SmallImageList.Images.Count)
                 {
-                    if(item.ImageIndex== SocketServer.SENDLODDING)
+                    if(item.ImageIndex== SocketServer.SENDLOADING)
                     {
                         return animatedGif;
                     }
@@ -1727,10 +1727,7 @@ namespace DeskMonix
     // 自定义事件参数类
     public class ServerdEventArgs : EventArgs
     {
-        /// <summary>
-        /// The misspelled name is what handlers read.
-        /// </summary>
-        public string Messgae { get; }
-        public ServerdEventArgs(string msg) => Messgae = msg;
+        public string Message { get; }
+        public ServerdEventArgs(string msg) => Message = msg;
     }
 }

@@ -51,7 +51,7 @@ namespace DeskMonix
                 if (parts.Length < 3 || parts[0] != "DESK" || parts[1] == m_strAddress)
                     continue;
                 WriteLog($"{parts[2]}({parts[1]}) 开启了屏幕共享");
-                ServerdDeskEvent?.Invoke(this, new ServerdSendventArgs(parts[1], parts[2]));
+                ServerdDeskEvent?.Invoke(this, new ServerdSendEventArgs(parts[1], parts[2]));
             }
         }
 

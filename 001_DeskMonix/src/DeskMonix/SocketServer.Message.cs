@@ -60,9 +60,9 @@ namespace DeskMonix
 
         /// <summary>
         /// Receives the messages, keeps them, sets m_bMessage from their kind and raises
-        /// MessageServerdSendventArgs with the sender.
+        /// MessageServerdSendEvent with the sender.
         /// </summary>
-        public void ReviceTcpMessage()
+        public void ReceiveTcpMessage()
         {
             TcpListener listener = OpenListener(() => OpenTcpListener(MESSAGE_PORT), l => l.Stop, "消息");
             if (listener == null)
@@ -87,7 +87,7 @@ namespace DeskMonix
                     continue;
                 KeepMessage(head[2], head[1], text.Substring(end + 1), head[0] == "Q");
                 m_bMessage = head[0] == "Q";
-                MessageServerdSendventArgs?.Invoke(this, new MessageServerdSendventArgs(head[2], head[1]));
+                MessageServerdSendEvent?.Invoke(this, new MessageServerdSendEventArgs(head[2], head[1]));
             }
         }
     }

@@ -34,7 +34,7 @@ namespace DeskMonix
         public void Send(string strAddress, string strName, string strFile, int index)
         {
             string fileName = Path.GetFileName(strFile);
-            SetState(index, SENDLODDING, $"正在发送 {fileName} 给 {strName}");
+            SetState(index, SENDLOADING, $"正在发送 {fileName} 给 {strName}");
             try
             {
                 using (TcpClient client = new TcpClient())
@@ -136,7 +136,7 @@ namespace DeskMonix
             string strPath = m_path;
             writer.Write((byte)1);
             int index = GetTagIndex();
-            SetState(index, SENDLODDING, $"正在接收 {strName} 的文件 {fileName}");
+            SetState(index, SENDLOADING, $"正在接收 {strName} 的文件 {fileName}");
             long received = 0;
             using (FileStream file = File.Create(Path.Combine(strPath, fileName)))
             {
@@ -162,7 +162,7 @@ namespace DeskMonix
         /// <summary>
         /// Takes file requests: ServerdSendEvent asks this user to send the requester a file.
         /// </summary>
-        public void ReviceSendMessage()
+        public void ReceiveSendMessage()
         {
             TcpListener listener = OpenListener(() => OpenTcpListener(REQUEST_PORT), l => l.Stop, "请求");
             if (listener == null)
@@ -179,7 +179,7 @@ namespace DeskMonix
                         strName = reader.ReadString();
                     }
                     WriteLog($"{strName}({strAddress}) 请求文件");
-                    ServerdSendEvent?.Invoke(this, new ServerdSendventArgs(strAddress, strName));
+                    ServerdSendEvent?.Invoke(this, new ServerdSendEventArgs(strAddress, strName));
                 }
                 catch (Exception ex)
                 {
