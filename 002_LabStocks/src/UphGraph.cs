@@ -26,7 +26,7 @@ namespace LabStocks
         private uint m_nAccumPieces = 0;
 
         //Parameters
-        private int m_nMaxSeconds = 60;
+        private int m_nMaxSeconds = MAX_DATA_LEN;
         private double m_nMaxPieces = 3000;
         public string m_strUPHName = "UPH DataX";
         public Color m_cBackColor = Color.Gray;

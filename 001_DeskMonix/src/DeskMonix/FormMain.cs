@@ -1370,10 +1370,10 @@ namespace DeskMonix
                 // Builds a second FormMain through the four-argument constructor and hands it to
                 // Recorder. The full path is folder + "\" + stamp + ".avi". The stamp has the form
                 // year-month-day-hour-minute-second. m_strFileName on this form keeps only the
-                // stamp, which the log line below uses. Frame rate is fixed at 30 and codec at
+                // stamp, which the log line below uses. Frame rate is m_fps, 30, and codec
                 // Motion JPEG. Quality is capped at 100, so the default 70 passes as 70 and 120
                 // would pass as 100.
-                m_dRecorder = new Recorder(new FormMain(m_strSaveVideoPath + "\\" + (m_strFileName = string.Format("{0:yyyy-MM-dd-HH-mm-ss}", DateTime.Now)) + ".avi", 30, Codecs.MotionJpeg, m_quality > 100 ? 100 : m_quality));
+                m_dRecorder = new Recorder(new FormMain(m_strSaveVideoPath + "\\" + (m_strFileName = string.Format("{0:yyyy-MM-dd-HH-mm-ss}", DateTime.Now)) + ".avi", m_fps, Codecs.MotionJpeg, m_quality > 100 ? 100 : m_quality));
                 m_bRecordStarted = true;
             btnStop.Enabled = true;
             btnStart.Enabled = false;
