@@ -417,7 +417,7 @@ namespace DeskMonix
         /// </summary>
         public void UpdateAIDialogue()
         {
-            LabStocks.FileOption calc = new LabStocks.FileOption(SocketServer.strAppPath+ "\\"+SocketServer.OPTION_FILE);
+            LabStocks.FileOption calc = SocketServer.ReadOption();
             btnDialougue.Enabled = calc.GetBool("USER", "DeskCarema", false);
             if (calc.GetBool("USER", "DeskCarema", false))
             {
@@ -482,7 +482,7 @@ namespace DeskMonix
                 }
             });
 
-            LabStocks.FileOption calc = new LabStocks.FileOption(SocketServer.strAppPath + "\\"+SocketServer.OPTION_FILE);
+            LabStocks.FileOption calc = SocketServer.ReadOption();
             var strSavePath=calc.GetText("RECORD", "location", null);
             if (String.IsNullOrEmpty(strSavePath)) {
                 m_strSaveVideoPath = System.Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
